@@ -1,0 +1,7 @@
+namespace Jalvavik.Api.Auth.ReCaptcha
+{
+	public enum ReCaptchaVersion
+	{
+		V2
+	}
+}
