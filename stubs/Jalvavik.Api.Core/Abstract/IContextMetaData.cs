@@ -1,0 +1,7 @@
+// Replacement for the maker's Jalvavik.Api.Core library.
+namespace Jalvavik.Api.Core.Abstract
+{
+	public interface IContextMetaData
+	{
+	}
+}
