@@ -16,6 +16,8 @@ namespace Jalvavik.Api.Auth.ReCaptcha
 	{
 		private IDictionary<string, (string secretKey, ReCaptchaVersion version)> _secretKeys { get; } = new Dictionary<string, (string, ReCaptchaVersion)>();
 
+		public string VerifyUrl { get; set; } = "https://www.google.com/recaptcha/api/siteverify";
+
 		public void AddSecretKey(string domain, string secreteKey, ReCaptchaVersion version = ReCaptchaVersion.V2)
 		{
 			_secretKeys.Add(domain, new(secreteKey, version));
@@ -70,7 +72,7 @@ namespace Jalvavik.Api.Auth.ReCaptcha
 
 			using var httpClient = new HttpClient();
 			var content = new FormUrlEncodedContent(new Dictionary<string, string> { { "secret", secretKey.secretKey }, { "response", reCaptchaToken } });
-			var response = await httpClient.PostAsync("https://www.google.com/recaptcha/api/siteverify", content);
+			var response = await httpClient.PostAsync(_option.VerifyUrl, content);
 			if (response.IsSuccessStatusCode)
 			{
 				var jsonString = await response.Content.ReadAsStringAsync();
