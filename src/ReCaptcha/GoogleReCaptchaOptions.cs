@@ -36,7 +36,7 @@ namespace Jalvavik.Api.Auth.ReCaptcha
 					if (hostKeyValue.Key.StartsWith("*."))
 					{
 						var hostName = hostKeyValue.Key[2..];
-						if (host.EndsWith(hostName, StringComparison.Ordinal))
+						if (host == hostName || host.EndsWith("." + hostName, StringComparison.Ordinal))
 						{
 							return hostKeyValue.Value;
 						}

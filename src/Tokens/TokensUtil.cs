@@ -59,7 +59,7 @@ namespace Jalvavik.Api.Auth.Tokens
 		}
 
 		/// <summary>
-		/// Generate SHA hash for user password and a secure salt
+		/// Generate PBKDF2 (SHA256) hash for user password and a secure salt
 		/// </summary>
 		/// <param name="input">user password</param>
 		/// <param name="salt">secure salt</param>
@@ -72,11 +72,7 @@ namespace Jalvavik.Api.Auth.Tokens
 			var saltBytes = Convert.FromBase64String(salt);
 			var inputBytes = Encoding.UTF8.GetBytes(input);
 
-			var fullBytes = new byte[inputBytes.Length + saltBytes.Length];
-			Buffer.BlockCopy(inputBytes, 0, fullBytes, 0, inputBytes.Length);
-			Buffer.BlockCopy(saltBytes, 0, fullBytes, inputBytes.Length, saltBytes.Length);
-
-			var hashBytes = SHA256.HashData(fullBytes);
+			var hashBytes = Rfc2898DeriveBytes.Pbkdf2(inputBytes, saltBytes, 600000, HashAlgorithmName.SHA256, 32);
 			return Convert.ToBase64String(hashBytes);
 		}
 

@@ -28,6 +28,7 @@ namespace Jalvavik.Api.Auth.Tests
 			Assert.Equal(TokensUtil.Hash("secret", salt), TokensUtil.Hash("secret", salt));
 			Assert.NotEqual(TokensUtil.Hash("secret", salt), TokensUtil.Hash("secret", TokensUtil.GenerateSalt()));
 			Assert.Throws<ArgumentNullException>(() => TokensUtil.Hash("", salt));
+			Assert.Equal("zWVWwzprDKYflvxLe5ZmTE1GYKvZEpb81lCrZiZWSvQ=", TokensUtil.Hash("secret", "AAAAAAAAAAAAAAAAAAAAAA=="));
 		}
 
 		[Fact]
