@@ -32,11 +32,11 @@ namespace Jalvavik.Api.Auth.Tokens
 		/// </summary>
 		/// <remarks>a-z A-Z 0-9</remarks>
 		/// <returns></returns>
-		public static string GenerateRandomString(int v = 64)
+		public static string GenerateRandomString(int length = 64)
 		{
 			var chars = "abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ0123456789";
-			var result = new char[v];
-			for (int i = 0; i < v; i++)
+			var result = new char[length];
+			for (int i = 0; i < length; i++)
 			{
 				result[i] = chars[RandomNumberGenerator.GetInt32(chars.Length)];
 			}
